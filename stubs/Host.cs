@@ -42,14 +42,14 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    /// <summary>While playing, time moves by the frame's unscaled time times pitch, within 0..length.</summary>
+    /// <summary>Plays only with a clip. While playing, time moves by the frame's unscaled time times pitch, within 0..length.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float time, pitch = 1;
         public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        public void Play() => isPlaying = clip;
         public void Pause() => isPlaying = false;
         public void Stop() { isPlaying = false; time = 0; }
     }
