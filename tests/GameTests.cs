@@ -104,9 +104,9 @@ public class GameTests
         var difference = player.dot.transform.localPosition.x / 575;
         Assert.Equal((0f, 2, (int)((0.5 - Mathf.Abs(difference)) * 100)), (player.transform.position.x, player.combo, player.score));
         Assert.Equal((player.score.ToString("D10"), "X\n2"), (Find<Text>().text, player.comboText.text));
-        Play("wait 15", "press D");
-        Assert.Equal((5f, 0), (player.transform.position.x, player.combo));
-        Play("tap 200 400");
+        Play("wait 15", "press A");
+        Assert.Equal((-5f, 0), (player.transform.position.x, player.combo));
+        Play("tap 800 400");
         Assert.Equal(0f, player.transform.position.x);
     }
 
@@ -153,7 +153,10 @@ public class GameTests
         var deaths = player.deathCount;
         Play("press E", "wait 35", "press A", "press A", "wait 300");
         Assert.Equal(deaths + 1, player.deathCount);
-        Assert.True(player.deathTimer > 0);
+        // A dying player that enters the checker again, where its next move takes it, is not killed again.
+        Find<BottomDeathCheckerController>().transform.position = player.transform.position + player.velocity;
+        Play("wait 1");
+        Assert.Equal(deaths + 1, player.deathCount);
     }
 
     [Fact]
