@@ -51,17 +51,18 @@ public static class Program
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var numbers = words.Skip(1).Select(w => float.TryParse(w, out var n) ? n : 0).ToArray();
+        KeyCode Key() => Enum.Parse<KeyCode>(words[1], true);
         switch (words.FirstOrDefault())
         {
             case "press":
-                Frame(Enum.Parse<KeyCode>(words[1], true));
+                Frame(Key());
                 break;
             case "hold":
-                held.Add(Enum.Parse<KeyCode>(words[1], true));
-                Frame(Enum.Parse<KeyCode>(words[1], true));
+                held.Add(Key());
+                Frame(Key());
                 break;
             case "release":
-                held.Remove(Enum.Parse<KeyCode>(words[1], true));
+                held.Remove(Key());
                 Frame();
                 break;
             case "tap":

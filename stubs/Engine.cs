@@ -108,7 +108,6 @@ namespace UnityEngine
             }
         }
 
-        internal override bool Alive => !destroyed;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => activeSelf = value;
