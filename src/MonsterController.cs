@@ -97,14 +97,14 @@ public class MonsterController : MonoBehaviour
                 dead = true;
                 deathTimer = 2f;
                 sticked = false;
-                // Frees this side's slot on the player so another monster can latch.
+                // Frees this side's slot on the player, unless a newer monster already holds it.
                 transform.parent = transform.parent.parent;
                 GetComponent<Rigidbody>().isKinematic = false;
-                if (!leftSticked)
+                if (!leftSticked && playerC.rightDrumStick == gameObject)
                 {
                     playerC.rightDrumStick = null;
                 }
-                else
+                else if (leftSticked && playerC.leftDrumStick == gameObject)
                 {
                     playerC.leftDrumStick = null;
                 }

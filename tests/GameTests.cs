@@ -188,7 +188,7 @@ public class GameTests
         Assert.Equal((true, player.transform, first.gameObject), (first.sticked, first.transform.parent, player.rightDrumStick));
         Assert.True(first.GetComponent<AudioSource>().isPlaying);
         Play("wait 125");
-        Assert.Equal((true, null, true), (first.dead, first.transform.parent, second.sticked));
+        Assert.Equal((true, null, true, second.gameObject), (first.dead, first.transform.parent, second.sticked, player.rightDrumStick));
         Play("wait 120");
         Assert.True(first == null);
 
