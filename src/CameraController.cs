@@ -27,7 +27,7 @@ public class CameraController : MonoBehaviour
 		// or win, it parents to the player, turns to a 90° yaw and narrows to 25° FOV.
 		if (player.deathTimer <= 0 && !player.win)
 		{
-			transform.localPosition = Vector3.Lerp(transform.position, cameraPos.position, 0.1f);
+			transform.position = Vector3.Lerp(transform.position, cameraPos.position, 0.1f);
 			transform.parent = null;
 			transform.localEulerAngles=Vector3.Lerp(transform.localEulerAngles, new Vector3(15, 0, 0),0.1f);
 			cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, 60, 0.2f);

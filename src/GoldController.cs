@@ -43,7 +43,7 @@ public class GoldController : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        if(col.tag == "Player")
+        if(col.tag == "Player" && !taken)
         {
             GetComponent<AudioSource>().Play();
             // Destroy is delayed so the pickup sound and fly-away can play first.

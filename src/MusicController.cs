@@ -74,7 +74,7 @@ public class MusicController : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.E))
+        if (Input.GetKeyDown(KeyCode.E) && !p.paused)
         {
             RetryFunction();
         }

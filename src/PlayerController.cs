@@ -282,8 +282,8 @@ public class PlayerController : MonoBehaviour {
 	public void KillPlayer()
 	{
 		deathTimer = 3;
-		combo = 0;
 		AddScore(-4);
+		combo = 0;
 		AddDeathCount();
 
 		gui.enabled = false;
