@@ -28,17 +28,17 @@ public class MonsterController : MonoBehaviour
 
         // Probes 6 units from 3 units off the monster's right side; the left probe runs only when
         // this one misses.
-        if(!dead && !sticked && Physics.Raycast(transform.position + transform.right*3, transform.right, out RaycastHit b, 6))
+        if(!dead && !sticked && Physics.Raycast(transform.position + transform.right*3, transform.right, out RaycastHit rightHit, 6))
         {
-            if (b.collider.tag == "Player")
+            if (rightHit.collider.tag == "Player")
             {
                 deathTimer = 5f;
                 GetComponent<AudioSource>().Play();
                 sticked = true;
-                transform.parent = b.collider.gameObject.transform;
+                transform.parent = rightHit.collider.gameObject.transform;
                 GetComponent<Rigidbody>().isKinematic = true;
                 leftSticked = false;
-                playerC = b.collider.gameObject.GetComponent<PlayerController>();
+                playerC = rightHit.collider.gameObject.GetComponent<PlayerController>();
 
                 // A newer monster on the same side forces the old one off by zeroing its timer; it
                 // unsticks on its next update.
@@ -50,17 +50,17 @@ public class MonsterController : MonoBehaviour
                 // The player keeps one monster reference per side.
                 playerC.rightDrumStick = gameObject;
             }
-        }else if(!dead && !sticked && Physics.Raycast(transform.position - transform.right * 3, -1 * transform.right, out RaycastHit a, 6))
+        }else if(!dead && !sticked && Physics.Raycast(transform.position - transform.right * 3, -1 * transform.right, out RaycastHit leftHit, 6))
         {
-            if (a.collider.tag == "Player")
+            if (leftHit.collider.tag == "Player")
             {
                 deathTimer = 5f;
                 GetComponent<AudioSource>().Play();
                 sticked = true;
-                transform.parent = a.collider.gameObject.transform;
+                transform.parent = leftHit.collider.gameObject.transform;
                 GetComponent<Rigidbody>().isKinematic = true;
                 leftSticked = true;
-                playerC = a.collider.gameObject.GetComponent<PlayerController>();
+                playerC = leftHit.collider.gameObject.GetComponent<PlayerController>();
 
                 if (playerC.leftDrumStick != null)
                 {
