@@ -61,10 +61,9 @@ public class MusicController : MonoBehaviour
         {
             if (touch.phase == TouchPhase.Began)
             {
-                Vector2 worldPos = touch.position;
                 // Touches in the top 150 pixels are reserved for on-screen buttons, such as pause,
                 // and do not retry.
-                if (!new Rect(0, Screen.height - 150, Screen.width, 150).Contains(worldPos))
+                if (!new Rect(0, Screen.height - 150, Screen.width, 150).Contains(touch.position))
                 {
                     if (!p.paused)
                     {
@@ -97,15 +96,15 @@ public class MusicController : MonoBehaviour
         percent = musicTimer / audioClip.length;
 
         // Offsets the beat phase 0.08 seconds back to line up input with the heard beat.
-        float musicFix = ((musicTimer - 0.08f)/ audioClip.length);
+        float musicFix = (musicTimer - 0.08f) / audioClip.length;
 
         // The song splits into bar*sensitivity segments; with bar 100 and sensitivity 2, a 200
         // second clip gives one segment per second.
         segment = (int)(percent * (bar * sensitivity));
         // Values below -0.5 are shifted up by 1, keeping the offset from the current beat roughly
         // in -0.5..0.5 plus compensation.
-        difference = (((segment) - ((musicFix) * (bar * sensitivity)) < -0.5) ?
-            (((segment)) - ((musicFix) * (bar * sensitivity)) + 1 + inputDelayCompensation) : ((segment) - ((musicFix) * (bar * sensitivity))) + inputDelayCompensation);
+        difference = segment - musicFix * (bar * sensitivity) < -0.5 ?
+            segment - musicFix * (bar * sensitivity) + 1 + inputDelayCompensation : segment - musicFix * (bar * sensitivity) + inputDelayCompensation;
 
         rhythm = false;
         animRhythm = false;

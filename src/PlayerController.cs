@@ -218,10 +218,9 @@ public class PlayerController : MonoBehaviour {
 			// 1.
 			velocity.z += acceleration * Mathf.Sign(Input.GetAxis("Vertical"));
 		}
-		Vector3 mvec = transform.forward;
 
 		// A hit on anything but Gold, Kill or WinChecker crashes the player and reverses z speed.
-		if (Physics.Raycast(transform.position, mvec * velocity.z, out rh, 1.6f) && rh.collider.tag != "Gold" && rh.collider.tag != "Kill"&&rh.collider.tag!="WinChecker")
+		if (Physics.Raycast(transform.position, transform.forward * velocity.z, out rh, 1.6f) && rh.collider.tag != "Gold" && rh.collider.tag != "Kill"&&rh.collider.tag!="WinChecker")
 		{
 			if (deathTimer < 0.1f)
 			{
